@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class Bodypart : MonoBehaviour
+{
+	public Enemy enemy;
+
+	public void Hit(float damage, Vector3 direction, Weapon weapon)
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Enemy : MonoBehaviour
+{
+	public float health = 1;
+
+	public bool IsDeadOrWillDie()
+	{
+		return health <= 0;
+	}
+}

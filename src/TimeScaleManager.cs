@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TimeScaleManager : MonoBehaviour
+{
+	public static float DesiredTimeScale = 1;
+}
