@@ -7,6 +7,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
+using static JALVIRIOSoundManager.SurfaceType;
 
 public static class Levels
 {
@@ -184,6 +185,19 @@ public static class Levels
 		return names.Select(n => new AudioClip { name = n, length = 0.5f }).ToArray();
 	}
 
+	static JALVIRIOSoundManager.ImpactSound Impact(string clip, JALVIRIOSoundManager.SurfaceType a, JALVIRIOSoundManager.SurfaceType b)
+	{
+		return new JALVIRIOSoundManager.ImpactSound { audioClip = Clips(clip)[0], surfaceA = a, surfaceB = b };
+	}
+
+	static GameObject Zone<T>(string name, float z, float depth) where T : SoundOcclusionZone
+	{
+		GameObject zone = Root(name, 0, 1, z);
+		zone.AddComponent<BoxCollider>().size = new Vector3(depth > 1 ? 10 : 2, 4, depth);
+		zone.AddComponent<T>();
+		return zone;
+	}
+
 	static void BuildMenu()
 	{
 		GameObject menu = Root("Menu", 0, 1, 0);
@@ -195,6 +209,7 @@ public static class Levels
 	{
 		GameObject managers = Root("Managers", 0, 0, 0);
 		managers.AddComponent<Phone>().sniperText = Child("SniperText", managers, 0, 0, 0).AddComponent<Text>();
+		managers.AddComponent<JALVIRIOSoundManager>().impactSounds = new[] { Impact("WoodOnFlesh", Wood, Flesh), Impact("WoodOnConcrete", Wood, Concrete), Impact("WoodOnWood", Wood, Wood) };
 
 		GameObject player = Root("Player", 0, 0, 0);
 		Player playerScript = player.AddComponent<Player>();
@@ -212,13 +227,17 @@ public static class Levels
 		camera.AddComponent<MeshCollider>().enabled = false;
 		camera.AddComponent<SimpleMouseRotator>();
 		playerScript.bloodOverlay = camera.AddComponent<ScreenOverlay>();
+		camera.AddComponent<SoundOcclusionListener>();
 		playerScript.disableWhenDead = new Behaviour[] { weaponAttack };
 
 		GameObject floor = Root("Floor", 0, -0.5f, 5);
 		floor.AddComponent<BoxCollider>().size = new Vector3(10, 1, 20);
+		// Two rooms for sound, with a door between them.
+		GameObject[] rooms = { Zone<SoundOcclusionZone>("RoomA", 0, 10), Zone<SoundOcclusionPortal>("Door", 5, 1), Zone<SoundOcclusionZone>("RoomB", 10, 10) };
 
 		managers.SetActive(true);
 		player.SetActive(true);
 		floor.SetActive(true);
+		foreach (GameObject room in rooms) room.SetActive(true);
 	}
 }

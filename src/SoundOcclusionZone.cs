@@ -1,6 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+/// <summary>
+/// A room for sound. Rooms touch only doorways (portals), and doorways only rooms.
+/// </summary>
 [RequireComponent (typeof (BoxCollider))]
 public class SoundOcclusionZone : MonoBehaviour
 {
@@ -10,13 +13,25 @@ public class SoundOcclusionZone : MonoBehaviour
 
 	protected virtual void OnEnable()
 	{
+		triggerBounds = GetComponent<Collider>().bounds;
+		soundOcclusionListener = (SoundOcclusionListener)FindObjectOfType(typeof(SoundOcclusionListener));
 	}
 
 	protected virtual void OnDisable()
 	{
 	}
 
+	void Start()
+	{
+		FindTouchingZones();
+	}
+
 	public virtual void FindTouchingZones()
 	{
+		touchingZones.Clear();
+		foreach (SoundOcclusionPortal portal in FindObjectsOfType<SoundOcclusionPortal>())
+		{
+			if (triggerBounds.Intersects(portal.triggerBounds)) touchingZones.Add(portal);
+		}
 	}
 }
