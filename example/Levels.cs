@@ -198,6 +198,28 @@ public static class Levels
 		return zone;
 	}
 
+	// A wooden weapon of loose pieces, held by its grip; the editor's menu items fill its arrays.
+	static Weapon MakeWeapon(GameObject go, params string[] pieces)
+	{
+		go.AddComponent<Rigidbody>();
+		go.AddComponent<ImpactEffects>().surfaceType = Wood;
+		Weapon weapon = go.AddComponent<Weapon>();
+		weapon.surfaceType = Wood;
+		weapon.breakSounds = Clips("BatBreak");
+		weapon.handHold = Child("Grip", go, 0, 0, -0.1f).transform;
+		for (int i = 0; i < pieces.Length; i++)
+		{
+			GameObject piece = Child(pieces[i], go, 0, 0, 0.3f * i);
+			piece.AddComponent<BoxCollider>().size = new Vector3(0.1f, 0.1f, 0.3f);
+			piece.AddComponent<Renderer>();
+		}
+		foreach (MethodInfo item in typeof(Weapon).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic))
+		{
+			if (item.GetCustomAttribute<ContextMenu>() != null) item.Invoke(weapon, null);
+		}
+		return weapon;
+	}
+
 	static void BuildMenu()
 	{
 		GameObject menu = Root("Menu", 0, 1, 0);
@@ -209,6 +231,12 @@ public static class Levels
 	{
 		GameObject managers = Root("Managers", 0, 0, 0);
 		managers.AddComponent<Phone>().sniperText = Child("SniperText", managers, 0, 0, 0).AddComponent<Text>();
+		EntityManager entityManager = managers.AddComponent<EntityManager>();
+		entityManager.bloodSprayPrefab = Engine.Prefab("BloodSpray");
+		entityManager.bloodSprayPrefab.AddComponent<ParticleSystem>();
+		entityManager.deadText = Child("DeadText", managers, 0, 0, 0).AddComponent<Text>();
+		entityManager.deadText.enabled = false;
+		managers.AddComponent<TimeScaleManager>();
 		managers.AddComponent<JALVIRIOSoundManager>().impactSounds = new[] { Impact("WoodOnFlesh", Wood, Flesh), Impact("WoodOnConcrete", Wood, Concrete), Impact("WoodOnWood", Wood, Wood) };
 
 		GameObject player = Root("Player", 0, 0, 0);
@@ -228,16 +256,42 @@ public static class Levels
 		camera.AddComponent<SimpleMouseRotator>();
 		playerScript.bloodOverlay = camera.AddComponent<ScreenOverlay>();
 		camera.AddComponent<SoundOcclusionListener>();
+		weaponAttack.hand = Child("Hand", camera, 0.3f, -0.3f, 0.6f).transform;
+		GameObject arms = Child("Arms", camera, 0, 0, 0);
+		arms.AddComponent<BoxCollider>();
+		weaponAttack.arms = arms.AddComponent<ArmsWeapon>();
+		weaponAttack.arms.sounds = Clips("Punch1", "Punch2");
 		playerScript.disableWhenDead = new Behaviour[] { weaponAttack };
 
 		GameObject floor = Root("Floor", 0, -0.5f, 5);
 		floor.AddComponent<BoxCollider>().size = new Vector3(10, 1, 20);
+		floor.AddComponent<ImpactEffects>().surfaceType = Concrete;
 		// Two rooms for sound, with a door between them.
 		GameObject[] rooms = { Zone<SoundOcclusionZone>("RoomA", 0, 10), Zone<SoundOcclusionPortal>("Door", 5, 1), Zone<SoundOcclusionZone>("RoomB", 10, 10) };
+
+		// A bat that can break into a broken bat, and one enemy in front of the player.
+		Weapon bat = MakeWeapon(Root("Bat", 0.5f, 0.1f, 1), "Handle", "Barrel");
+		bat.replaceWithOnBreak = MakeWeapon(Engine.Prefab("BrokenBat"), "Stump");
+		bat.breakReplaceChance = 1;
+		bat.breakChanceOnSwing = 0.1f;
+		bat.stickInChanceOnSwing = bat.stickInChanceOnThrow = 0.5f;
+
+		GameObject thug = Root("Thug", 0, 0, 1.5f);
+		thug.transform.rotation = Quaternion.Euler(0, 180, 0);
+		Enemy enemy = thug.AddComponent<Enemy>();
+		GameObject head = Child("Head", thug, 0, 1.6f, 0);
+		head.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
+		head.AddComponent<Rigidbody>();
+		head.AddComponent<Bodypart>().enemy = enemy;
+		GameObject body = Child("Body", thug, 0, 1, 0);
+		body.AddComponent<BoxCollider>().size = new Vector3(0.5f, 1, 0.3f);
+		body.AddComponent<Bodypart>().enemy = enemy;
 
 		managers.SetActive(true);
 		player.SetActive(true);
 		floor.SetActive(true);
 		foreach (GameObject room in rooms) room.SetActive(true);
+		bat.gameObject.SetActive(true);
+		thug.SetActive(true);
 	}
 }

@@ -274,12 +274,12 @@ public class Weapon : MonoBehaviour
 
                 // If this blow killed the bad guy, let's see if we get to stick the weapon in him.
                 bool weaponParented = false;
-                if (bodypart.enemy.IsDeadOrWillDie() && held && weaponAttack != null)
+                if (bodypart.enemy.IsDeadOrWillDie() && (held || thrown))
                 {
                     // Random.value - chance <= 0 passes when Random.value <= chance. A chance of 1
                     // always passes; 0 passes only if Random.value is exactly 0.
-                    if ((weaponAttack.isStabbing && (Random.value - stickInChanceOnThrust <= 0)) ||
-                        (weaponAttack.isSwinging && (Random.value - stickInChanceOnSwing <= 0)) ||
+                    if ((weaponAttack && weaponAttack.isStabbing && (Random.value - stickInChanceOnThrust <= 0)) ||
+                        (weaponAttack && weaponAttack.isSwinging && (Random.value - stickInChanceOnSwing <= 0)) ||
                         (thrown && (Random.value - stickInChanceOnThrow <= 0)))
                     {
                         weaponParented = true;

@@ -30,6 +30,11 @@ public abstract class GameTest
 		return GameObject.Find(name).GetComponent<T>();
 	}
 
+	protected static void Run(params string[] commands)
+	{
+		foreach (string command in commands) Levels.Run(command);
+	}
+
 	protected static string Printed(params string[] commands)
 	{
 		TextWriter console = Console.Out;
@@ -37,7 +42,7 @@ public abstract class GameTest
 		Console.SetOut(printed);
 		try
 		{
-			foreach (string command in commands) Levels.Run(command);
+			Run(commands);
 		}
 		finally
 		{
