@@ -234,9 +234,11 @@ public static class Levels
 		EntityManager entityManager = managers.AddComponent<EntityManager>();
 		entityManager.bloodSprayPrefab = Engine.Prefab("BloodSpray");
 		entityManager.bloodSprayPrefab.AddComponent<ParticleSystem>();
+		entityManager.bloodSprayPrefab.AddComponent<BloodCollision>().splatSounds = Clips("Splat1", "Splat2");
 		entityManager.deadText = Child("DeadText", managers, 0, 0, 0).AddComponent<Text>();
 		entityManager.deadText.enabled = false;
 		managers.AddComponent<TimeScaleManager>();
+		managers.AddComponent<BloodDecalsManager>().decalPrefab = Engine.Prefab("BloodDecal");
 		managers.AddComponent<JALVIRIOSoundManager>().impactSounds = new[] { Impact("WoodOnFlesh", Wood, Flesh), Impact("WoodOnConcrete", Wood, Concrete), Impact("WoodOnWood", Wood, Wood) };
 
 		GameObject player = Root("Player", 0, 0, 0);
@@ -261,7 +263,23 @@ public static class Levels
 		arms.AddComponent<BoxCollider>();
 		weaponAttack.arms = arms.AddComponent<ArmsWeapon>();
 		weaponAttack.arms.sounds = Clips("Punch1", "Punch2");
-		playerScript.disableWhenDead = new Behaviour[] { weaponAttack };
+		camera.AddComponent<Tonemapping>();
+		AddToneMapping toneMapping = camera.AddComponent<AddToneMapping>();
+		toneMapping.type = Tonemapping.TonemapperType.AdaptiveReinhard;
+		toneMapping.adaptiveTextureSize = Tonemapping.AdaptiveTexSize.Square32;
+		toneMapping.middleGrey = 0.4f;
+		toneMapping.white = 2;
+		toneMapping.adaptionSpeed = 1.5f;
+		toneMapping.exposureAdjustment = 1.2f;
+		toneMapping.remapCurve = new AnimationCurve();
+		toneMapping.tonemapper = new Shader { name = "Tonemapper" };
+		toneMapping.validRenderTextureFormat = true;
+		ObjectHold objectHold = camera.AddComponent<ObjectHold>();
+		objectHold.testPrefab = Engine.Prefab("TestObject");
+		objectHold.testPrefab.AddComponent<Rigidbody>();
+		objectHold.testPrefab.AddComponent<BoxCollider>();
+		objectHold.testPrefab.AddComponent<PhysicsObject>();
+		playerScript.disableWhenDead = new Behaviour[] { weaponAttack, objectHold };
 
 		GameObject floor = Root("Floor", 0, -0.5f, 5);
 		floor.AddComponent<BoxCollider>().size = new Vector3(10, 1, 20);
@@ -286,6 +304,8 @@ public static class Levels
 		GameObject body = Child("Body", thug, 0, 1, 0);
 		body.AddComponent<BoxCollider>().size = new Vector3(0.5f, 1, 0.3f);
 		body.AddComponent<Bodypart>().enemy = enemy;
+		body.AddComponent<BloodDecalsDynamicObject>();
+		body.AddComponent<AddBloodOnCollisionStay>();
 
 		managers.SetActive(true);
 		player.SetActive(true);
