@@ -185,7 +185,7 @@ namespace UnityEngine
 		internal static void Clear() { held.Clear(); EndFrame(); }
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -207,7 +207,6 @@ namespace UnityEngine
 	{
 		// The engine's built-in layers, then this project's user layers from 8 up.
 		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "UnusedWeapon", "PlayerWeapon", "HeldWeapon", "EnemyWeapon" };
-		public int value;
 		public static int NameToLayer(string name) { return Array.IndexOf(names, name); }
 		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] ?? "" : ""; }
 	}
