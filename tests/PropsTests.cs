@@ -14,6 +14,8 @@ public class PropsTests : GameTest
 	public void SpraysLeaveDecalsOnAboutOneHitInThreeWithAtMostOneSplatEachTwentiethOfASecond()
 	{
 		Level();
+		// The splat gap counts from the start of the run, as the engine's real clock does.
+		Run("wait 0.06");
 		EntityManager.BluntWoundEffect(GameObject.Find("Head").transform, new Vector3(0, 1.6f, 1.35f), Vector3.up);
 		string printed = Printed("touch BloodSpray(Clone) Floor", "touch BloodSpray(Clone) Body", "touch BloodSpray(Clone) Floor");
 		Transform[] decals = Decals();
