@@ -14,9 +14,9 @@ public class AddToneMapping : MonoBehaviour
     public float white;
 
     /// <summary>
-    /// Runs on every enable, while Start runs only once.
+    /// Runs once, like Start, so a later enable keeps the Tonemapping that Start added.
     /// </summary>
-    private void OnEnable()
+    private void Awake()
     {
         if (GetComponent<Tonemapping>())
         {
@@ -25,7 +25,7 @@ public class AddToneMapping : MonoBehaviour
     }
 
     /// <summary>
-    /// Start runs once and only after OnEnable, so any Tonemapping removed there is gone before
+    /// Start runs once and only after Awake, so any Tonemapping removed there is gone before
     /// this adds a fresh one. It stays disabled until the copied settings are in place.
     /// </summary>
     private IEnumerator Start()

@@ -67,6 +67,11 @@ public class Player : MonoBehaviour
 			specialBarOutlineColour.a = Mathf.PingPong(Time.time, 1);
 			specialBarOutline.effectColor = specialBarOutlineColour;
 		}
+		else
+		{
+			specialBarOutlineColour.a = 0;
+			specialBarOutline.effectColor = specialBarOutlineColour;
+		}
 		
 		// Exact comparison holds because SetSpecial clamps to 1; sniping slows time to a tenth.
 		if((special == 1) && !sniping)

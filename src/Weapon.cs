@@ -304,10 +304,10 @@ public class Weapon : MonoBehaviour
                 // An embedded weapon is never tested for breaking.
                 if (!weaponParented) hitSomething = true;
             }
-            else if (replaceWithOnBreak && weaponAttack)
+            else if (replaceWithOnBreak && (weaponAttack || thrown))
             {
-                // Hit something that's not an enemy but we are swinging or thrusting and this item can break
-                if (weaponAttack.isStabbing || weaponAttack.isSwinging || thrown)
+                // Hit something that's not an enemy but we are swinging, thrusting or throwing and this item can break
+                if (thrown || weaponAttack.isStabbing || weaponAttack.isSwinging)
                 {
                     hitSomething = true;
                 }

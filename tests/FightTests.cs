@@ -137,7 +137,7 @@ public class FightTests : GameTest
 	}
 
 	[Fact]
-	public void ABreakingBlowLeavesLoosePiecesAndABrokenBatInHand()
+	public void ABreakingBlowLeavesLoosePiecesAndABrokenBatInHandAndAThrowBreaksOnTheFloor()
 	{
 		Level();
 		Weapon bat = Get<Weapon>("Bat");
@@ -151,6 +151,15 @@ public class FightTests : GameTest
 		Run("wait 3");
 		Assert.Null(handle.GetComponent<Rigidbody>());
 		Assert.Null(handle.GetComponent<Collider>());
+
+		Level();
+		bat = Get<Weapon>("Bat");
+		bat.breakChanceOnThrow = 1;
+		Run("press E");
+		Snipe();
+		Run("press Mouse0", "touch Bat Floor", "wait 0.02");
+		Assert.False(bat);
+		Assert.Null(GameObject.Find("Handle").transform.parent);
 	}
 
 	[Fact]
