@@ -15,10 +15,6 @@ public class Weapon : MonoBehaviour
     private const string Layer_HeldWeapon = "HeldWeapon";
     private const string Layer_EnemyWeapon = "EnemyWeapon";
     
-    /// <summary>
-    /// This is also used as the 0.1 unit distance a thrown weapon is pulled back when it sticks in
-    /// a body.
-    /// </summary>
     private const float TimeBetweenEnemyHits = 0.1f; // Allows for multihits, but they don't have to be at exactly the same position
 
     public Transform handHold;
@@ -287,7 +283,7 @@ public class Weapon : MonoBehaviour
                         if (thrown)
                         {
                             Reparent(collision.contacts[c].otherCollider.transform);
-                            transform.position -= collision.contacts[c].normal * TimeBetweenEnemyHits;
+                            transform.position -= collision.contacts[c].normal * 0.1f;
                             Destroy();
                         }
                         else
