@@ -30,7 +30,7 @@ public class AddToneMapping : MonoBehaviour
     /// </summary>
     private IEnumerator Start()
     {
-        Tonemapping tonemapping = base.gameObject.AddComponent<Tonemapping>();
+        Tonemapping tonemapping = gameObject.AddComponent<Tonemapping>();
         tonemapping.enabled = false;
         yield return new WaitForSeconds(0.05f);
         tonemapping.adaptionSpeed = this.adaptionSpeed;
